@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no behaviour; Start and Update have empty bodies.
+/// </summary>
+public class error : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

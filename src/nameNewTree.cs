@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+
+public class nameNewTree : MonoBehaviour
+{
+    public InputField input;
+    public Button continueButton;
+    [SerializeField]
+    private int treeNumber;
+    void Start()
+    {
+        treeNumber = SaveSystem.getNumOfSaves();
+        input.onEndEdit.AddListener(openNewTree);
+    }
+    public void openNewTree(string str){
+        Debug.Log(treeNumber);
+        PlayerPrefs.SetInt("Tree Number", treeNumber);
+        PlayerPrefs.SetString("Tree Name", str);
+        SaveSystem.clearSave(str);
+        SaveSystem.genFolder(str);
+        openScene();
+    }
+
+    public void openNewTree(Text strText){
+        openScene();
+    }
+
+    private void openScene(){
+        SceneManager.LoadScene(1);
+    }
+}
