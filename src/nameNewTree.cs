@@ -18,7 +18,7 @@ public class nameNewTree : MonoBehaviour
         Debug.Log(treeNumber);
         PlayerPrefs.SetInt("Tree Number", treeNumber);
         PlayerPrefs.SetString("Tree Name", str);
-        SaveSystem.clearSave(str);
+        SaveSystem.deleteSave(str);
         SaveSystem.genFolder(str);
         openScene();
     }
