@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Clicks are routed to onClick once, in Start; onClick runs nothing.
+/// Clicks are routed to onClick once, in Start; onClick empties the open tree's save folder.
 /// </summary>
 public class ClearSaveHandler : MonoBehaviour
 {
@@ -13,6 +13,10 @@ public class ClearSaveHandler : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        if (!GameObject.FindGameObjectWithTag("TreeController").TryGetComponent<TreeController>(out tc))
+        {
+            Debug.LogError("Tree Controller Not Found");
+        }
         // Expects a Button on this object; Start subscribes the listener once.
         button = GetComponent<Button>();
         button.onClick.AddListener(onClick);
@@ -20,7 +24,9 @@ public class ClearSaveHandler : MonoBehaviour
 
     void onClick()
     {
-
+        // The tasks on screen stay; a later Load finds no save.
+        SaveSystem.deleteSave(tc.treeName);
+        SaveSystem.genFolder(tc.treeName);
     }
 
 }

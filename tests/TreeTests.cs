@@ -61,4 +61,17 @@ public class TreeTests
         float[] lines = GameObject.FindObjectsOfType<LineBetweenObjects>().Select(l => l.transform.position.y).OrderBy(y => y).ToArray();
         Assert.Equal(new[] { -150f, -50f }, lines);
     }
+
+    [Fact]
+    public void ClearEmptiesTheSaveButKeepsTheTreeListed()
+    {
+        newTree("Plan");
+        add(add(tree.rootTask));
+        click("Save");
+        click("Clear");
+        click("Back");
+        Assert.Equal("Plan", find<Text>("Label").text);
+        open("Plan");
+        Assert.Equal(new[] { tree.rootTask }, tree.tasks);
+    }
 }
