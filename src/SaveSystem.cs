@@ -153,9 +153,9 @@ public static class SaveSystem
         // Old files go first, so a smaller tree leaves no stale higher-numbered task files.
         clearSave(folderName);
 
-        // The task count lives in one PlayerPrefs key shared by all trees, not in the folder;
+        // The task count lives in a PlayerPrefs key of this tree's own, not in the folder;
         // loading reads it to know how many files to expect.
-        PlayerPrefs.SetInt("Tasks", tree.Count);
+        PlayerPrefs.SetInt("Tasks " + saveName, tree.Count);
 
         // Renumbers before writing, so the childrenIndecies built by TaskData match the file
         // numbers; file i holds tree[i].

@@ -76,7 +76,7 @@ public class TreeController : MonoBehaviour
             root.i = 0;
 
             // Generate an array of task prefabs
-            for (int i = 1; i < PlayerPrefs.GetInt("Tasks"); i++)
+            for (int i = 1; i < PlayerPrefs.GetInt("Tasks " + treeName); i++)
             {
                 GameObject temp = Instantiate(taskPrefab, parentTransform.transform);
                 Task tempTask = temp.GetComponent<Task>();

@@ -74,4 +74,28 @@ public class TreeTests
         open("Plan");
         Assert.Equal(new[] { tree.rootTask }, tree.tasks);
     }
+
+    [Fact]
+    public void EachOfTwoSavedTreesOpensWithItsOwnTasks()
+    {
+        newTree("Big");
+        for (int i = 0; i < 3; i++)
+        {
+            run("type", add(tree.rootTask).data, "big " + i);
+        }
+        click("Save");
+        click("Back");
+        newTree("Small");
+        run("type", add(tree.rootTask).data, "small");
+        click("Save");
+        click("Back");
+
+        open("Big");
+        Assert.Equal(new[] { "big 0", "big 1", "big 2" }, tree.rootTask.children.Select(t => t.getDescription()));
+        Assert.Equal(4, tree.tasks.Count);
+        click("Back");
+        open("Small");
+        Assert.Equal(new[] { "small" }, tree.rootTask.children.Select(t => t.getDescription()));
+        Assert.Equal(2, tree.tasks.Count);
+    }
 }
