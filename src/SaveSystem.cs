@@ -157,11 +157,15 @@ public static class SaveSystem
         // loading reads it to know how many files to expect.
         PlayerPrefs.SetInt("Tasks " + saveName, tree.Count);
 
-        // Renumbers before writing, so the childrenIndecies built by TaskData match the file
-        // numbers; file i holds tree[i].
+        // Renumbers before writing, so the childrenIndecies and parentIndex built by TaskData
+        // match the file numbers; file i holds tree[i].
         for (int i = 0; i < tree.Count; i++)
         {
             tree[i].i = i;
+            foreach (Task child in tree[i].children)
+            {
+                child.parentIndex = i;
+            }
         }
 
 

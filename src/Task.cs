@@ -439,7 +439,7 @@ public class TaskData
         completed = task.getTaskStatus();
 
         numOfChildren = task.children.Count;
-        // The saved parentIndex is the value set when the task was added.
+        // The parent's number, which saveTree sets when it renumbers the tasks.
         parentIndex = task.parentIndex;
 
         if (task.children.Count > 0)

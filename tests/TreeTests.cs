@@ -98,4 +98,25 @@ public class TreeTests
         Assert.Equal(new[] { "small" }, tree.rootTask.children.Select(t => t.getDescription()));
         Assert.Equal(2, tree.tasks.Count);
     }
+
+    [Fact]
+    public void AfterARemovalEachTaskIsSavedUnderItsOwnParent()
+    {
+        newTree("Plan");
+        Task a = add(tree.rootTask);
+        add(add(tree.rootTask));
+        run("click", a.GetComponentInChildren<RemoveTaskHandler>());
+        click("Save");
+        click("Back");
+        open("Plan");
+        Assert.Equal(new[] { tree.tasks[2] }, tree.tasks[1].children);
+        Assert.Contains(new Vector3(50, -150, 0), GameObject.FindObjectsOfType<LineBetweenObjects>().Select(l => l.transform.position));
+
+        run("click", tree.tasks[2].GetComponentInChildren<RemoveTaskHandler>());
+        click("Save");
+        click("Back");
+        open("Plan");
+        Assert.Equal(2, tree.tasks.Count);
+        Assert.Empty(tree.tasks[1].children);
+    }
 }
