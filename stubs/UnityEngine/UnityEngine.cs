@@ -74,8 +74,6 @@ namespace UnityEngine
         static bool dead(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b) => dead(a) || dead(b) ? dead(a) && dead(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object o) => base.Equals(o);
-        public override int GetHashCode() => base.GetHashCode();
 
         // A prefab here is a recipe, so the copy's inner references and listeners point into the copy.
         public static GameObject Instantiate(GameObject original, Transform parent)
