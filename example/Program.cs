@@ -71,9 +71,9 @@ public static class Program
             Transform canvas = make("Canvas", null).transform;
             canvas.gameObject.AddComponent<WorldRaycaster>();
             make("Lines", canvas, "Lines").AddComponent<LineManager>().linePrefab = line;
-            // The root comes before the TreeController, whose Start reads the root's RectTransform.
-            Task root = task(make("Tasks", canvas, "ChildrenTasks").transform, true);
-            make("Tree Controller", null, "TreeController").AddComponent<TreeController>().rootTask = root;
+            // The TreeController starts first and loads the root before the root's own Start.
+            TreeController controller = make("Tree Controller", null, "TreeController").AddComponent<TreeController>();
+            controller.rootTask = task(make("Tasks", canvas, "ChildrenTasks").transform, true);
             button("Save", canvas).gameObject.AddComponent<SaveHandler>();
             button("Load", canvas).gameObject.AddComponent<LoadHandler>();
             button("Clear", canvas).gameObject.AddComponent<ClearSaveHandler>();
@@ -114,7 +114,8 @@ public static class Program
             g.AddComponent<UIElementTreeDragger>();
         }
         InputField description = t.data = field("Description", g.transform);
-        description.onValueChanged.AddListener(s => t.setDescription(description.textComponent));
+        // On end edit, as Unity's field updates its Text only after onValueChanged.
+        description.onEndEdit.AddListener(s => t.setDescription(description.textComponent));
         Toggle done = make("Done", g.transform).AddComponent<Toggle>();
         done.onValueChanged.AddListener(on => t.toggleComplete(done));
         button("Add", g.transform).gameObject.AddComponent<AddTaskHandler>();

@@ -130,7 +130,7 @@ public static class SaveSystem
         {
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new TaskDataBinder();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            using FileStream stream = new FileStream(path, FileMode.Open);
             TaskData data = (TaskData)formatter.Deserialize(stream);
             stream.Close();
             return data;
@@ -148,7 +148,8 @@ public static class SaveSystem
     public static void saveTree(ref List<Task> tree, string saveName)
     {
 
-        string folderName = getFolderName(saveName);
+        // The full path even when the folder does not exist yet; clearSave then makes it.
+        string folderName = genFolderName(saveName);
 
         // Old files go first, so a smaller tree leaves no stale higher-numbered task files.
         clearSave(folderName);

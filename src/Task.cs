@@ -83,7 +83,7 @@ public class RemoveTaskHandler : MonoBehaviour
 /// </summary>
 public class Task : MonoBehaviour
 {
-    private RectTransform rtm = new RectTransform();
+    private RectTransform rtm;
     public List<Task> children = new List<Task>();
     private GameObject taskPrefab;
     private GameObject parentTransform;
@@ -132,6 +132,8 @@ public class Task : MonoBehaviour
     }
 
     public void setRTM(Vector3 pos) {
+        // Also runs before Start, when the root is loaded.
+        rtm = GetComponent<RectTransform>();
         Debug.Log(rtm.position + "->" + pos);
         rtm.position = pos;
     }
@@ -318,14 +320,19 @@ public class Task : MonoBehaviour
         }
         children.Clear();
 
-        parentTask.children.Remove(this);
+        // Only the parent's last-added child frees the slot that the offset steps back to.
+        bool lastChild = parentTask != null && parentTask.children.IndexOf(this) == parentTask.children.Count - 1;
+        if (parentTask != null)
+        {
+            parentTask.children.Remove(this);
+        }
 
         //Destroys line and self
         Destroy(line);                              // Destroys the Line to Parent
         Destroy(this.gameObject);
 
         //Resets the offset on parent
-        if(parentTask != null)
+        if(lastChild)
         {
             // Steps the parent's offset back one increase, so its next child reuses the freed
             // slot.
@@ -373,7 +380,7 @@ public class Task : MonoBehaviour
     }
 
     /// <summary>
-    /// Only this overload sets description, which is the text that gets saved.
+    /// Sets description, the text that gets saved, from the field's Text.
     /// </summary>
     public void setDescription(Text t)
     {
@@ -382,10 +389,11 @@ public class Task : MonoBehaviour
 
     public void setDescription(string t)
     {
-        // Writes to the input field; a null string leaves the field unchanged.
+        // Writes to the input field and the saved text; a null string leaves both unchanged.
         if(t != null)
         {
             data.text = t;
+            description = t;
         }
     }
 

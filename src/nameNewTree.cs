@@ -15,6 +15,11 @@ public class nameNewTree : MonoBehaviour
         input.onEndEdit.AddListener(openNewTree);
     }
     public void openNewTree(string str){
+        // An empty name or a saved tree's name opens nothing, so no save is cleared.
+        if (str == "" || SaveSystem.getIsSaved(str))
+        {
+            return;
+        }
         Debug.Log(treeNumber);
         PlayerPrefs.SetInt("Tree Number", treeNumber);
         PlayerPrefs.SetString("Tree Name", str);

@@ -47,13 +47,20 @@ public class TreeTests
         Task b = add(a);
         run("type", b.data, "buy milk");
         run("toggle", b.GetComponentInChildren<Toggle>());
+        run("drag", tree.rootTask, "500 300");
+        // Saving makes the tree's folder if it is gone.
+        Directory.Delete(Path.Combine(folder, "Plan"));
         click("Save");
         click("Back");
         Assert.Equal("Plan", find<Text>("Label").text);
+        // Neither a saved tree's name nor an empty one clears a save or leaves the menu.
+        newTree("Plan");
+        newTree("");
         open("Plan");
 
         Task[] tasks = tree.tasks.ToArray();
         Assert.Equal(3, tasks.Length);
+        Assert.Equal(new Vector3(100, 0, 0), tasks[0].transform.position);
         Assert.Equal(new[] { tasks[1] }, tasks[0].children);
         Assert.Equal(new[] { tasks[2] }, tasks[1].children);
         Assert.Equal(new Vector3(0, -200, 0), tasks[2].transform.position);
