@@ -23,7 +23,6 @@ public class nameNewTree : MonoBehaviour
         Debug.Log(treeNumber);
         PlayerPrefs.SetInt("Tree Number", treeNumber);
         PlayerPrefs.SetString("Tree Name", str);
-        SaveSystem.deleteSave(str);
         SaveSystem.genFolder(str);
         openScene();
     }
