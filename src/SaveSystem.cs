@@ -105,8 +105,6 @@ public static class SaveSystem
 
     public static int getNumOfSaves()
     {
-        DirectoryInfo dir = new DirectoryInfo(Application.persistentDataPath);
-
         // Every subfolder of persistentDataPath counts as a save.
         int count = Directory.GetDirectories(Application.persistentDataPath).Length;
         return count;
