@@ -176,16 +176,16 @@ public static class SaveSystem
     }
 
     //Saves Task at given index
-    public static void saveTask(Task task, int index, string saveName)
+    public static void saveTask(Task task, int index, string folderName)
     {
         BinaryFormatter formatter = new BinaryFormatter();
 
-        string path = genPath(index, saveName);
+        string path = genPath(index, folderName);
 
-        // saveName here is already a full folder path.
-        if (!Directory.Exists(saveName))
+        // folderName here is already a full folder path.
+        if (!Directory.Exists(folderName))
         {
-            Directory.CreateDirectory(saveName);
+            Directory.CreateDirectory(folderName);
         }
 
         FileStream stream = new FileStream(path, FileMode.Create);
