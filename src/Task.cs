@@ -171,8 +171,7 @@ public class Task : MonoBehaviour
         // Direct children of the root have parentIndex 0, the root's slot.
         parentTask = tasks[parentIndex];
         setLineParent(tasks[parentIndex]);
-        // Returns this same Task.
-        return GetComponent<Task>();
+        return this;
     }
 
     public Task loadRootTask(TaskData data)
@@ -189,7 +188,7 @@ public class Task : MonoBehaviour
         setComplete(data.completed);
 
 
-        return GetComponent<Task>();
+        return this;
     }
 
     /// <summary>
@@ -221,7 +220,7 @@ public class Task : MonoBehaviour
         setComplete(data.completed);
 
 
-        return GetComponent<Task>();
+        return this;
     }
 
     public void SetParentInChildren(Transform p)
@@ -247,8 +246,7 @@ public class Task : MonoBehaviour
     public Task addTask()
     {
         GameObject temp = Instantiate(taskPrefab, parentTransform.transform);
-        RectTransform newRTM;
-        newRTM = temp.GetComponent<RectTransform>();
+        RectTransform newRTM = temp.GetComponent<RectTransform>();
         Task newTask = temp.GetComponent<Task>();
 
         // The child spawns at the parent's position plus the current offset; the offset then
@@ -266,7 +264,7 @@ public class Task : MonoBehaviour
 
         positionOffset += offsetIncrease;
 
-        return temp.GetComponent<Task>() ;
+        return newTask;
     }
 
     public void setLineChild(Task child)
@@ -281,7 +279,7 @@ public class Task : MonoBehaviour
     {
         // Looked up again here because tasks loaded from a save reach this before their own Start
         // has run.
-        linesTransform = GameObject.FindGameObjectWithTag("Lines").gameObject;
+        linesTransform = GameObject.FindGameObjectWithTag("Lines");
         line = linesTransform.GetComponent<LineManager>().addLine(parent.gameObject, this.gameObject).gameObject;
     }
 
@@ -315,7 +313,7 @@ public class Task : MonoBehaviour
             {
                 // Descendants skip removal from their parent's list, because that list is cleared
                 // right after.
-                children[i].GetComponent<Task>().deleteChildTask();
+                children[i].deleteChildTask();
             }
         }
         children.Clear();
@@ -351,7 +349,7 @@ public class Task : MonoBehaviour
         {
             if (children[i] != null)
             {
-                children[i].GetComponent<Task>().deleteChildTask();
+                children[i].deleteChildTask();
             }
         }
         children.Clear();
@@ -459,7 +457,7 @@ public class TaskData
             {
                 // Children are stored by their i values, so saveTree must renumber before this
                 // runs.
-                childrenIndecies[i] = task.children[i].GetComponent<Task>().i;
+                childrenIndecies[i] = task.children[i].i;
             }
         }
 
