@@ -87,12 +87,9 @@ public class TreeController : MonoBehaviour
             //Set Root task's children
             rootTask.setChildren(tasks, root);
 
-            Task tempTask2 = rootTask;
             for (int i = 1; i < tasks.Count; i++)
             {
-                Task temp = tasks[i];
-                tempTask2 = loadTask(temp, i);
-                if (tempTask2 == null)
+                if (loadTask(tasks[i], i) == null)
                 {
                     // The first missing file ends the load by moving i past the end.
                     i = tasks.Count;
